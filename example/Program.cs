@@ -24,7 +24,7 @@ foreach (var module in modules)
 {
     module.ConfigureServices(application, services);
 }
-var validator = services.BuildServiceProvider().GetRequiredService<IVValidator>();
+var validator = services.BuildServiceProvider().CreateScope().ServiceProvider.GetRequiredService<IVValidator>();
 
 var customer = new Customer(args[0], args[1]);
 var results = args.Length > 2

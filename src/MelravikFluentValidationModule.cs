@@ -22,7 +22,7 @@ public sealed record MelravikFluentValidationModule : ModuleBase
         
         base.ConfigureServices(application, services);
         var modules = application.GetAllAssemblies();
-        services.AddSingleton<IVValidator, VFluentValidator>();
+        services.AddScoped<IVValidator, VFluentValidator>();
         services.AddValidatorsFromAssemblies(modules);
         
         services.Scan(

@@ -38,7 +38,7 @@ public class ValidatorTests
         {
             module.ConfigureServices(application, services);
         }
-        return services.BuildServiceProvider();
+        return services.BuildServiceProvider(validateScopes: true).CreateScope().ServiceProvider;
     }
 
     static IVValidator Validator => Host().GetRequiredService<IVValidator>();
