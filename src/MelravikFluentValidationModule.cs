@@ -12,8 +12,6 @@ namespace Melravik;
 [DependsOn(typeof(MelravikValidationModule))]
 public sealed record MelravikFluentValidationModule : ModuleBase
 {
-    protected override Type EqualityContract => typeof(MelravikFluentValidationModule);
-    
     /// <inheritdoc/>
     public override void ConfigureServices(
         IApplication application,
