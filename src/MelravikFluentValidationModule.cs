@@ -19,13 +19,13 @@ public sealed record MelravikFluentValidationModule : ModuleBase
     {
         
         base.ConfigureServices(application, services);
-        var modules = application.GetAllAssemblies();
+        var assemblies = application.GetAllAssemblies();
         services.AddScoped<IVValidator, VFluentValidator>();
-        services.AddValidatorsFromAssemblies(modules);
+        services.AddValidatorsFromAssemblies(assemblies);
         
         services.Scan(
             selector => selector
-                .FromAssemblies(modules)
+                .FromAssemblies(assemblies)
                 .AddClasses(classes => classes
                     .AssignableTo(typeof(IVValidator<>)))
                 .AsImplementedInterfaces()
